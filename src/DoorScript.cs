@@ -130,8 +130,7 @@ public class DoorScript : Interactable
     {
         //Make the player kinematic so they are moved via their transform
         Rigidbody rb = player.GetComponent<Rigidbody>();
-        // Kinematic stops physics fighting the transform writes; the final step lands just short
-        // of end because the loop exits once t reaches 1.
+        // Kinematic stops physics fighting the transform writes.
         rb.isKinematic = true;
 
         float transitionTime = 1f;
@@ -143,6 +142,7 @@ public class DoorScript : Interactable
             player.transform.position = Vector3.Lerp(start, end, t);
             t += Time.deltaTime / transitionTime; yield return null;
         }
+        player.transform.position = end;
 
         //Turn off kinematic
         rb.isKinematic = false;

@@ -276,7 +276,11 @@ public class EnemyNavigation : MonoBehaviour
             }
         }
    
-        // With no waypoint within searchDist the pool is empty and the indexing throws.
+        // With no waypoint within searchDist the nearest one is searched instead.
+        if (wpPool.Count == 0)
+        {
+            return GetNearestWaypointTo(pos);
+        }
         return wpPool[UnityEngine.Random.Range(0, wpPool.Count)];
     }
 }

@@ -33,14 +33,13 @@ public class PlayerController : MonoBehaviour
         anim = GetComponent<Animator>();
         audioSource = GetComponent<AudioSource>();
         pulseSound = audioSource.clip;
+        Enemy.OnPlayerDeath += PlayerDeath;
     }
 
     void Update()
     {
         CheckInput();
         CheckForKeypad();
-        // Subscribes again each frame, so PlayerDeath is added once per frame.
-        Enemy.OnPlayerDeath += PlayerDeath;
         UpdateAnimation();
     }
 

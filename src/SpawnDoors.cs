@@ -31,8 +31,7 @@ public class SpawnDoors : MonoBehaviour
             do
             {
                 stop = false;
-                // The integer Range excludes its max, so the last room can never be picked.
-                selection = Random.Range(0, rooms.Length - 1);
+                selection = Random.Range(0, rooms.Length);
                 // Repeats the draw only when the room already has a door; with more doors asked
                 // for than rooms to pick from it never ends.
                 foreach (int s in doors)
@@ -55,7 +54,7 @@ public class SpawnDoors : MonoBehaviour
             {
                 stop = false;
                 // Only checks against other switches, so a switch can share a room with a door.
-                selection = Random.Range(0, rooms.Length - 1);
+                selection = Random.Range(0, rooms.Length);
                 foreach (int s in switches)
                 {
                     if (selection == s)
@@ -79,10 +78,8 @@ public class SpawnDoors : MonoBehaviour
             int switchIndex = switches[i];
             int doorIndex = doors[i];
             Debug.Log(switchIndex);
-            // The lookups here are swapped: the switch comes from the door room and the door from
-            // the switch room.
-            SwitchScript sw = rooms[doorIndex].GetComponentInChildren<SwitchScript>();
-            DoorScript d = rooms[switchIndex].GetComponentInChildren<DoorScript>();
+            SwitchScript sw = rooms[switchIndex].GetComponentInChildren<SwitchScript>();
+            DoorScript d = rooms[doorIndex].GetComponentInChildren<DoorScript>();
             d.otherEnd = sw.transform;
             sw.otherEnd = d.transform;
         }
