@@ -309,16 +309,21 @@ namespace UnityEngine.AI
     {
         public float speed = 3.5f, radius = 0.5f;
         public bool isStopped;
-        Vector3? destination;
+        Vector3? target;
+
+        public Vector3 destination
+        {
+            get { return target ?? transform.position; }
+        }
 
         public float remainingDistance
         {
-            get { return destination.HasValue ? Vector3.Distance(transform.position, destination.Value) : 0; }
+            get { return Vector3.Distance(transform.position, destination); }
         }
 
         public bool SetDestination(Vector3 target)
         {
-            destination = target;
+            this.target = target;
             return true;
         }
 
@@ -329,12 +334,12 @@ namespace UnityEngine.AI
 
         internal void Move(float dt)
         {
-            if (!destination.HasValue || isStopped)
+            if (isStopped)
             {
                 return;
             }
-            Vector3 way = destination.Value - transform.position;
-            transform.position = way.magnitude <= speed * dt ? destination.Value : transform.position + way.normalized * (speed * dt);
+            Vector3 way = destination - transform.position;
+            transform.position = way.magnitude <= speed * dt ? destination : transform.position + way.normalized * (speed * dt);
             if (Mathf.Sqrt(way.x * way.x + way.z * way.z) > 1e-4f)
             {
                 transform.rotation = Quaternion.Euler(0, Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg, 0);

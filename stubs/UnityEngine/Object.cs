@@ -66,6 +66,14 @@ namespace UnityEngine
         }
 
         /// <summary>
+        /// The components of type T on the loaded scene's active objects.
+        /// </summary>
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            return Engine.Live().OfType<T>().ToArray();
+        }
+
+        /// <summary>
         /// Removes the object at the end of the frame, or after t seconds of scaled time.
         /// </summary>
         public static void Destroy(Object obj, float t = 0)
