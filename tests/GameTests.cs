@@ -197,12 +197,12 @@ public class GameTests
         Assert.Single(UnityEngine.Object.FindObjectsOfType<ScanVicinity>());
         SphereCollider wave = UnityEngine.Object.FindObjectsOfType<ScanVicinity>()[0].GetComponent<SphereCollider>();
         float widest = 0;
-        while (UnityEngine.Object.FindObjectsOfType<ScanVicinity>().Length > 0)
+        for (int frame = 0; frame < 200; frame++)
         {
             widest = Math.Max(widest, wave.radius);
-            Assert.True(Time.time < 1e6f);
             Play("1");
         }
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<ScanVicinity>());
         Assert.InRange(widest, 9.9f, 10);
         Assert.True(door.material.color.a < 1);
     }
