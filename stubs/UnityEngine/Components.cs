@@ -13,7 +13,6 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
         }
 
         // No collision response: a move goes straight to its place.
