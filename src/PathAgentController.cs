@@ -27,8 +27,8 @@ public class PathAgentController : MonoBehaviour
 
     void Update()
     {
-        // if the path object is active, mark as going, and close enough to destination:
-        if (gameObject.activeSelf && isGoing && agent.remainingDistance < agent.radius + 0.1f )
+        // if the path object is active, mark as going, its path found, and close enough to destination:
+        if (gameObject.activeSelf && isGoing && !agent.pathPending && agent.remainingDistance < agent.radius + 0.1f )
         {
             agent.isStopped = true;
 
@@ -39,8 +39,8 @@ public class PathAgentController : MonoBehaviour
     // send out a pulse that lasts until the end position
     public void Pulse(Vector3 _endPos, Material _trailMat)
     {
-        // Without this flag remainingDistance may read zero before a path exists and destroy the
-        // pulse at once.
+        // remainingDistance may read zero before a path exists, so the arrival check waits for this
+        // flag and for the path.
         isGoing = true;
         pulseTrail.material = _trailMat;
         agent.SetDestination(_endPos);

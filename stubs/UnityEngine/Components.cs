@@ -302,27 +302,34 @@ namespace UnityEngine.AI
     }
 
     /// <summary>
-    /// Walks its object straight to its destination, facing the way it goes: no navmesh.
+    /// Walks its object straight to its destination, facing the way it goes: no navmesh. A path
+    /// asked for is found at the agent step of the next frame.
     /// </summary>
     public class NavMeshAgent : Component
     {
         public float speed = 3.5f, radius = 0.5f;
         public bool isStopped;
+        public bool pathPending { get; private set; }
         Vector3? target;
+        int askedAt;
+        bool hasPath;
 
         public Vector3 destination
         {
             get { return target ?? transform.position; }
         }
 
+        // Reads zero until a first path is found.
         public float remainingDistance
         {
-            get { return Vector3.Distance(transform.position, destination); }
+            get { return hasPath ? Vector3.Distance(transform.position, destination) : 0; }
         }
 
         public bool SetDestination(Vector3 target)
         {
             this.target = target;
+            pathPending = true;
+            askedAt = Engine.frame;
             return true;
         }
 
@@ -333,6 +340,11 @@ namespace UnityEngine.AI
 
         internal void Move(float dt)
         {
+            if (pathPending && askedAt < Engine.frame)
+            {
+                pathPending = false;
+                hasPath = true;
+            }
             if (isStopped)
             {
                 return;
