@@ -17,6 +17,7 @@ public class DoorScript : Interactable
     public AudioClip Door;
     private AudioSource audioSource;
     public bool doorActive = false;
+    bool movingPlayer;
     public override void Start()
     {
         // Expects the door to be a child of an object carrying RoomSizing.
@@ -44,9 +45,9 @@ public class DoorScript : Interactable
             
         }
 
-        // All three conditions must hold: player inside the trigger, door revealed at least once,
-        // and unlocked.
-        if (Input.GetKeyDown(KeyCode.E) && doorActive == true && isAvailable == true && locked == false)
+        // All four conditions must hold: player inside the trigger, door revealed at least once,
+        // unlocked, and no move under way.
+        if (Input.GetKeyDown(KeyCode.E) && doorActive == true && isAvailable == true && locked == false && !movingPlayer)
         {
 
             StartCoroutine(Flash(.25f, 1, .25f, false));
@@ -132,6 +133,7 @@ public class DoorScript : Interactable
         Rigidbody rb = player.GetComponent<Rigidbody>();
         // Kinematic stops physics fighting the transform writes.
         rb.isKinematic = true;
+        movingPlayer = true;
 
         float transitionTime = 1f;
         float t = 0f;
@@ -146,6 +148,7 @@ public class DoorScript : Interactable
 
         //Turn off kinematic
         rb.isKinematic = false;
+        movingPlayer = false;
         yield return null;
     }
 

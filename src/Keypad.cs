@@ -151,6 +151,7 @@ public class Keypad : MonoBehaviour
 
     void CheckForCorrectCombination()
     {
+        numbersGuessedCorrectly = 0;
         for (int i = 0; i < digits.Length; i++)
         {
             // Comparison is on text, so the slot must hold exactly the digit's string.

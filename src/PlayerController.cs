@@ -104,6 +104,11 @@ public class PlayerController : MonoBehaviour
 
     }
 
+    void OnDestroy()
+    {
+        Enemy.OnPlayerDeath -= PlayerDeath;
+    }
+
     private void OnTriggerEnter(Collider other)
     {
         // Triggers are matched by object name, so renaming the Keypad or Key objects breaks them.

@@ -26,9 +26,8 @@ public class RoomSizing : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // In the editor roofOpaqueColor stays at its default of clear, so fades there go clear to
-        // clear.
-        if (!Application.isEditor) //  if in the scene proper and the application is running, set the roof to be white
+        // Outside play mode roofOpaqueColor stays at its default of clear.
+        if (Application.isPlaying) //  if in the scene proper and the application is running, set the roof to be white
         {
             roofOpaqueColor = Color.white;
         }
@@ -204,6 +203,7 @@ public class RoomSizing : MonoBehaviour
             go.GetComponent<MeshRenderer>().material.color = Color.Lerp(startCol, endCol, t);
             yield return null;
         }
+        go.GetComponent<MeshRenderer>().material.color = endCol;
         yield return null;
     }
 }

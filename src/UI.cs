@@ -96,6 +96,13 @@ public class UI : MonoBehaviour
         Enemy.OnPlayerDeath -= LoseScreen;
     }
 
+    // Whichever handler did not fire is still on its static event.
+    void OnDestroy()
+    {
+        Enemy.OnPlayerDeath -= LoseScreen;
+        Keypad.CombinationGuessed -= WinScreen;
+    }
+
     void CheckInputs()
     {
         if (Input.GetKeyDown(KeyCode.Space))
