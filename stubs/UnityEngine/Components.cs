@@ -312,17 +312,16 @@ namespace UnityEngine.AI
         public bool pathPending { get; private set; }
         Vector3? target;
         int askedAt;
-        bool hasPath;
 
         public Vector3 destination
         {
             get { return target ?? transform.position; }
         }
 
-        // Reads zero until a first path is found.
+        // Reads zero until a path is found.
         public float remainingDistance
         {
-            get { return hasPath ? Vector3.Distance(transform.position, destination) : 0; }
+            get { return target.HasValue && !pathPending ? Vector3.Distance(transform.position, destination) : 0; }
         }
 
         public bool SetDestination(Vector3 target)
@@ -340,10 +339,9 @@ namespace UnityEngine.AI
 
         internal void Move(float dt)
         {
-            if (pathPending && askedAt < Engine.frame)
+            if (askedAt < Engine.frame)
             {
                 pathPending = false;
-                hasPath = true;
             }
             if (isStopped)
             {
