@@ -61,14 +61,14 @@ public class DoorScript : Interactable
             }
             else
             {
-                RemovPlayerFromRoom(player);
+                RemovePlayerFromRoom(player);
             }
         }
     }
     void PutPlayerInRoom(GameObject player)
     {
         // Each case lands the player 2 units on the inner side of the door's wall;
-        // RemovPlayerFromRoom uses the opposite sign.
+        // RemovePlayerFromRoom uses the opposite sign.
         switch (doorWall)
         {
             case RoomSizing.WallWithDoor.PosX:
@@ -90,7 +90,7 @@ public class DoorScript : Interactable
         room.SetVisibility("Roof", false);
     }
     //Change players transforms to their transforms when outside the print room
-    void RemovPlayerFromRoom(GameObject player)
+    void RemovePlayerFromRoom(GameObject player)
     {
         switch (doorWall)
         {

@@ -120,7 +120,7 @@ public class PlayerController : MonoBehaviour
         {
             print("Key Triggered");
             // Reveals the next digit of the combination and consumes the key.
-            UI.RevielDigit();
+            UI.RevealDigit();
             Destroy(other.gameObject);
         }
 

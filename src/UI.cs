@@ -10,7 +10,7 @@ public class UI : MonoBehaviour
     public static GameObject winScreen = null;
     public Text[] DisplayableDigits;
     public static GameObject loseScreen;
-    private static int currentReviel;
+    private static int currentReveal;
     private bool gameOver;
     private static int NumToChangeTo = 0;
     private int numOfKeys = 0;
@@ -58,12 +58,12 @@ public class UI : MonoBehaviour
             {
                 // Image slots are named DigitsImg1 to DigitsImg4, matched by the reveal count plus
                 // one.
-                if (tr.name.Equals("DigitsImg" + (currentReviel + 1)))
+                if (tr.name.Equals("DigitsImg" + (currentReveal + 1)))
                 {
                     tr.GetComponent<Image>().sprite = DigitImages[NumToChangeTo];
                 }
             }
-            currentReviel++;
+            currentReveal++;
             NumToChangeTo = 0;
         }
         if (gameOver)
@@ -124,18 +124,18 @@ public class UI : MonoBehaviour
                 Destroy(DisplayableDigits[i]);
             }
             gameOver = false;
-            currentReviel = 0;
+            currentReveal = 0;
             NumToChangeTo = 0;
             // Resets static reveal state before reloading scene 0, since statics survive scene
             // loads.
             SceneManager.LoadScene(0);
         }
     }
-    public static void RevielDigit()
+    public static void RevealDigit()
     {
-        Debug.Log("Current Revield: " + currentReviel);
+        Debug.Log("Current Revield: " + currentReveal);
         // Only records the digit; Update applies it next frame. A fifth key would read past the
         // four-digit array.
-        NumToChangeTo = correctCombination[currentReviel];
+        NumToChangeTo = correctCombination[currentReveal];
     }
 }
