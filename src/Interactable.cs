@@ -30,8 +30,8 @@ public class Interactable : MonoBehaviour
     {
         if (otherEnd != null && sendTrail)
         {
-            PathAgentController g = Instantiate(pulseAgent, transform.position, Quaternion.identity).GetComponent<PathAgentController>();
-            g.Pulse(otherEnd.position, trailMat);
+            PathAgentController agent = Instantiate(pulseAgent, transform.position, Quaternion.identity).GetComponent<PathAgentController>();
+            agent.Pulse(otherEnd.position, trailMat);
         }
         wasRevealed = false;
 

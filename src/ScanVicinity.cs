@@ -64,13 +64,11 @@ public class ScanVicinity : MonoBehaviour
         scanning = true;
         waveFront.enabled = true;
         currentScanPosition = transform.position;
-        float duration = scanDuration; // change the t over this time
-        float pulseRange = maxScanRange; // cone will lerp from point to maxrange upon scan
-        for (float t = 0f; t < 1; t += Time.deltaTime / duration)
+        for (float t = 0f; t < 1; t += Time.deltaTime / scanDuration)
         {
-            spotLight.transform.position = Vector3.Lerp(currentScanPosition, currentScanPosition + Vector3.up * spotLight.GetComponent<Light>().range, t);
+            spotLight.position = Vector3.Lerp(currentScanPosition, currentScanPosition + Vector3.up * spotLight.GetComponent<Light>().range, t);
             // The radius tops out at maxScanRange / 2, e.g. 10 for a range of 20.
-            waveFront.radius = (pulseRange / 2) * t; // wavefront for raising / lowering
+            waveFront.radius = (maxScanRange / 2) * t; // wavefront for raising / lowering
             yield return null;
         }
         // Shrinks and disables the collider before the destroy so no further triggers fire.
